@@ -271,7 +271,7 @@ namespace CNefProx
 			
 			//menghitung nilai error
 			double E = Compute_Mamdani_Error (x);
-			this.Error = E;
+			this.Error += E;
 			return E;
 		}
 

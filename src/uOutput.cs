@@ -104,14 +104,10 @@ namespace CNefProx
                 // Lower 0, Upper 10 gives delta 0.1.
                 delta = (OutProp.Upper - OutProp.Lower) / 100;
 
-                mf = OutProp.Lower;
-
-                // The loop accumulates floating-point steps, so the last sample may land just
-                // below Upper and be skipped, or Upper may be included; the count is about 101
-                // samples, not exact. With Upper equal to Lower, delta is zero and the loop never
-                // ends.
-                while (mf <= OutProp.Upper)
+                // The 101 samples lie at Lower + k * delta, so both Lower and Upper are always in.
+                for (int k = 0; k <= 100; k++)
                 {
+                    mf = OutProp.Lower + k * delta;
                     double tmp = 0, fn = 0;
                     for (int j = 0; j < OutProp.JLing; j++)
                     {
@@ -156,7 +152,6 @@ namespace CNefProx
                     // as avg / sum.
                     avg = avg + mf * tmp;
                     sum = sum + tmp;
-                    mf = mf + delta;
                 }
                 if (sum > 0)
                     Output = avg / sum;
