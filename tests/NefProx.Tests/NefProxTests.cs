@@ -29,17 +29,27 @@ namespace CNefProx
 			net.addProperties (
 				new FuzzyPartition[] {new FuzzyPartition (3, FuzzyPartition.FuzzyForm.Triangle)},
 				new FuzzyPartition[] {new FuzzyPartition (3, FuzzyPartition.FuzzyForm.Triangle)});
+			Capture (net.Train);
+			return net;
+		}
+
+		/// <summary>
+		/// menjalankan run dan mengembalikan apa yang dicetak ke console
+		/// </summary>
+		static string Capture (Action run)
+		{
+			StringWriter writer = new StringWriter ();
 			TextWriter console = Console.Out;
-			Console.SetOut (TextWriter.Null);
+			Console.SetOut (writer);
 			try
 			{
-				net.Train ();
+				run ();
 			}
 			finally
 			{
 				Console.SetOut (console);
 			}
-			return net;
+			return writer.ToString ();
 		}
 		#endregion
 
@@ -47,18 +57,7 @@ namespace CNefProx
 		[Fact]
 		public void Main_Prints_Epochs_Outputs_And_Two_Rules ()
 		{
-			StringWriter writer = new StringWriter ();
-			TextWriter console = Console.Out;
-			Console.SetOut (writer);
-			try
-			{
-				NefProx.Main (new string[0]);
-			}
-			finally
-			{
-				Console.SetOut (console);
-			}
-			string text = writer.ToString ();
+			string text = Capture (() => NefProx.Main (new string[0]));
 
 			Assert.Contains ("jumlah epoch : ", text);
 			MatchCollection outputs = Regex.Matches (text, @"hasil output (\S+)");
