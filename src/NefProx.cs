@@ -339,7 +339,7 @@ namespace CNefProx
 						int i = rule.conclusion[j];
 						//compute the absolute error
 						double del = (2 * oUnit[j].OutProp.fuzzySet[i].MF - 1) * Math.Abs (errors[j]);
-						rule.Error = del;
+						rule.Error += del;
 					
 						FuzzyPartition.FuzzyForm form = this.oUnit[j].OutProp.Form;
 						switch (form)

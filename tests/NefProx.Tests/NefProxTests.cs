@@ -151,6 +151,37 @@ namespace CNefProx
 			Assert.InRange (net.Generate_Output (new double[] {0})[0], -0.15, 0.15);
 			Assert.InRange (net.Generate_Output (new double[] {0.5})[0], 0.85, 1.15);
 		}
+
+		[Fact]
+		public void Training_Tunes_Inputs_By_Every_Output ()
+		{
+			//urutan output tidak boleh mengubah input partition yang dipelajari
+			double[,] x = {{0}, {0.3}, {0.6}, {1}};
+			FuzzyPartition[] inputs = new FuzzyPartition[2];
+			for (int n = 0; n < 2; n++)
+			{
+				double[,] y = new double [4, 2];
+				for (int i = 0; i < 4; i++)
+				{
+					y[i, n] = x[i, 0];
+					y[i, 1 - n] = x[i, 0] * x[i, 0];
+				}
+				NefProx net = new NefProx (1, 2);
+				net.addLearningSet (x, y);
+				inputs[n] = new FuzzyPartition (3, FuzzyPartition.FuzzyForm.Triangle);
+				net.addProperties (new FuzzyPartition[] {inputs[n]},
+					new FuzzyPartition[] {new FuzzyPartition (3, FuzzyPartition.FuzzyForm.Triangle), new FuzzyPartition (3, FuzzyPartition.FuzzyForm.Triangle)});
+				Capture (net.Train);
+			}
+
+			Assert.NotEqual (0.5, inputs[0].fuzzySet[1].b);
+			for (int j = 0; j < 3; j++)
+			{
+				Assert.Equal (inputs[0].fuzzySet[j].a, inputs[1].fuzzySet[j].a);
+				Assert.Equal (inputs[0].fuzzySet[j].b, inputs[1].fuzzySet[j].b);
+				Assert.Equal (inputs[0].fuzzySet[j].c, inputs[1].fuzzySet[j].c);
+			}
+		}
 		#endregion
 	}
 }
