@@ -176,7 +176,7 @@ namespace CNefProx
 		{
 			double[] outp = new double [Pattern.GetLength(1)];
 			for (int i =0 ; i < Pattern.GetLength(1); i++)
-				outp[i] = (double)Pattern.GetValue(line, i);
+				outp[i] = Pattern[line, i];
 			return outp;
 		}
 		#endregion
