@@ -341,8 +341,7 @@ namespace CNefProx
 						double del = (2 * oUnit[j].OutProp.fuzzySet[i].MF - 1) * Math.Abs (errors[j]);
 						rule.Error += del;
 					
-						FuzzyPartition.FuzzyForm form = this.oUnit[j].OutProp.Form;
-						switch (form)
+						switch (this.oUnit[j].OutProp.Form)
 						{
 							case FuzzyPartition.FuzzyForm.Triangle:
 								del *= (oUnit[j].OutProp.fuzzySet[i].c - oUnit[j].OutProp.fuzzySet[i].a) * rule.MF;
@@ -556,7 +555,7 @@ namespace CNefProx
 			}
 			Create_Mamdani_Rule ();		
 			
-			int epoch = Nefprox_Training();
+			Nefprox_Training();
 			Mamdani_Test_Pattern();					
 		}
 		#endregion
@@ -574,8 +573,6 @@ namespace CNefProx
 		}
 		public double [] Generate_Output (double[] input)
 		{
-			double[] output = new double [JOutput];
-
 			for (int i = 0; i < JInput; i++)
 			{
 				iUnit[i].Input = input[i];
@@ -587,9 +584,7 @@ namespace CNefProx
 			Compute_Mamdani_RuleFulFillment ();
 			
 			//return double nilai output (defuzzyfication)
-			output = Compute_Mamadani_Output();
-			
-			return output;
+			return Compute_Mamadani_Output();
 		}
 		#endregion
 		#endregion
@@ -849,8 +844,7 @@ namespace CNefProx
 		/// </summary>
 		public void Create_LingVar (double[,] pattern, int index)
 		{
-			double[] tes = CopyArray (pattern, index);
-			getLowerUpper (tes);			
+			getLowerUpper (CopyArray (pattern, index));			
 			MakePartition();
 		}
 		private void MakePartition ()
