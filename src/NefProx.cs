@@ -611,21 +611,21 @@ namespace CNefProx
 			net.addLearningSet (inputs, targets);
 			
 			FuzzyPartition[] prop = new FuzzyPartition [4];
-			FuzzyPartition[] propin = new FuzzyPartition [1];
+			FuzzyPartition[] propout = new FuzzyPartition [1];
 			for (int i = 0; i < 4; i++)
 				prop[i] = new FuzzyPartition (7, FuzzyPartition.FuzzyForm.Triangle);
-			propin[0] = new FuzzyPartition (7, FuzzyPartition.FuzzyForm.Triangle);
+			propout[0] = new FuzzyPartition (7, FuzzyPartition.FuzzyForm.Triangle);
 
-			net.addProperties (prop, propin);
+			net.addProperties (prop, propout);
 			net.Train ();
 			
 			System.Console.WriteLine ();
 			System.Console.WriteLine ("generate output memakai input pattern pertama");
-			double[] i2 = {0.947869, 1.065921, 1.135167, 1.139256};
-			double[] i1 = {0.944657, 1.100647, 1.129238, 1.145032};
+			double[] i1 = {0.947869, 1.065921, 1.135167, 1.139256};
+			double[] i2 = {0.944657, 1.100647, 1.129238, 1.145032};
 			//one pattern generating	
-			double[] outputs1 = net.Generate_Output (i2);
-			double[] outputs2 = net.Generate_Output (i1);
+			double[] outputs1 = net.Generate_Output (i1);
+			double[] outputs2 = net.Generate_Output (i2);
 			System.Console.WriteLine ("hasil output " + outputs1[0]);
 			System.Console.WriteLine ("generate output memakai input pattern kedua");
 			System.Console.WriteLine ("hasil output " + outputs2[0]);

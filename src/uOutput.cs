@@ -44,7 +44,7 @@ namespace CNefProx
         {
             double avg = 0;
             double sum = 0;
-            double delta, mf;
+            double delta, x;
             if (IsMOM == true)
             {
                 for (int i = 0; i < OutProp.JLing; i++)
@@ -107,7 +107,7 @@ namespace CNefProx
                 // The 101 samples lie at Lower + k * delta, so both Lower and Upper are always in.
                 for (int k = 0; k <= 100; k++)
                 {
-                    mf = OutProp.Lower + k * delta;
+                    x = OutProp.Lower + k * delta;
                     double tmp = 0, fn = 0;
                     for (int j = 0; j < OutProp.JLing; j++)
                     {
@@ -118,21 +118,21 @@ namespace CNefProx
                                 case FuzzyPartition.FuzzyForm.Triangle:
                                     // Outside the support [a, c] the set contributes nothing, so
                                     // the membership degree is only evaluated inside it.
-                                    if ((mf >= OutProp.fuzzySet[j].a) && (mf <= OutProp.fuzzySet[j].c))
+                                    if ((x >= OutProp.fuzzySet[j].a) && (x <= OutProp.fuzzySet[j].c))
                                     {
                                         // Clips the set at its firing strength with the minimum
                                         // t-norm, then merges sets with the maximum s-norm below.
                                         fn = uRule.Compute_TNorm(OutProp.fuzzySet[j].MF,
-                                            OutProp.fuzzySet[j].MF_Degree(mf, OutProp.Form), NefProx.TnormMin);
+                                            OutProp.fuzzySet[j].MF_Degree(x, OutProp.Form), NefProx.TnormMin);
                                         tmp = Compute_SNorm(tmp, fn);
                                     }
                                     break;
 
                                 case FuzzyPartition.FuzzyForm.Trapezoid:
-                                    if ((mf >= OutProp.fuzzySet[j].a) && (mf <= OutProp.fuzzySet[j].d))
+                                    if ((x >= OutProp.fuzzySet[j].a) && (x <= OutProp.fuzzySet[j].d))
                                     {
                                         fn = uRule.Compute_TNorm(OutProp.fuzzySet[j].MF,
-                                            OutProp.fuzzySet[j].MF_Degree(mf, OutProp.Form), NefProx.TnormMin);
+                                            OutProp.fuzzySet[j].MF_Degree(x, OutProp.Form), NefProx.TnormMin);
                                         tmp = Compute_SNorm(tmp, fn);
                                     }
                                     break;
@@ -140,7 +140,7 @@ namespace CNefProx
                                 // A Gaussian has no bounded support, so every sample is evaluated.
                                 case FuzzyPartition.FuzzyForm.Gaussian:
                                     fn = uRule.Compute_TNorm(OutProp.fuzzySet[j].MF,
-                                            OutProp.fuzzySet[j].MF_Degree(mf, OutProp.Form), NefProx.TnormMin);
+                                            OutProp.fuzzySet[j].MF_Degree(x, OutProp.Form), NefProx.TnormMin);
                                     tmp = Compute_SNorm(tmp, fn);
                                     break;
                             }
@@ -150,7 +150,7 @@ namespace CNefProx
 
                     // Weights each sample by the aggregated height, giving the centre of gravity
                     // as avg / sum.
-                    avg = avg + mf * tmp;
+                    avg = avg + x * tmp;
                     sum = sum + tmp;
                 }
                 if (sum > 0)
