@@ -610,9 +610,9 @@ namespace CNefProx
 			//inisialisasi training
 			net.addLearningSet (inputs, targets);
 			
-			FuzzyPartition[] prop = new FuzzyPartition [4];
-			FuzzyPartition[] propout = new FuzzyPartition [1];
-			for (int i = 0; i < 4; i++)
+			FuzzyPartition[] prop = new FuzzyPartition [net.JInput];
+			FuzzyPartition[] propout = new FuzzyPartition [net.JOutput];
+			for (int i = 0; i < net.JInput; i++)
 				prop[i] = new FuzzyPartition (7, FuzzyPartition.FuzzyForm.Triangle);
 			propout[0] = new FuzzyPartition (7, FuzzyPartition.FuzzyForm.Triangle);
 
