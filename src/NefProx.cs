@@ -611,7 +611,7 @@ namespace CNefProx
 			net.addLearningSet (inputs, targets);
 			
 			FuzzyPartition[] prop = new FuzzyPartition [net.JInput];
-			FuzzyPartition[] propout = new FuzzyPartition [net.JOutput];
+			FuzzyPartition[] propout = new FuzzyPartition [1];
 			for (int i = 0; i < net.JInput; i++)
 				prop[i] = new FuzzyPartition (7, FuzzyPartition.FuzzyForm.Triangle);
 			propout[0] = new FuzzyPartition (7, FuzzyPartition.FuzzyForm.Triangle);
